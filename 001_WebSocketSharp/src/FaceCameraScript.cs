@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class FaceCameraScript : MonoBehaviour {
+
+
+    void Update()
+    {
+
+        transform.rotation = Quaternion.LookRotation(Camera.main.transform.forward);
+    }
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class VersionNumber : MonoBehaviour {
+
+	// Use this for initialization
+	public Text VersionText;
+	void Start () {
+		VersionText.text = "v" + Application.version.ToString ();
+	
+	}
+
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}
