@@ -35,7 +35,7 @@ public class AvalonTransmissionHandler : MonoBehaviour
     /// Every transmission known from AddTransmission; Notify and UpdateUnreadList only act on ids
     /// found here.
     /// </summary>
-    private List<Network.Request.Unlock> transmissionList;
+    protected List<Network.Request.Unlock> transmissionList;
     private List<Network.Request.Unlock> unreadTransmissionList;
     /// <summary>
     /// Nothing in this class adds to this list, so the duplicate check below returns false unless

@@ -56,6 +56,7 @@ public class NetworkManager : MonoBehaviour
     void Start ()
     {
 		FlurryAdapter.Instance.LogEvent("app_launch");
+		OneSignal.IdsAvailable((playerId, pushToken) => SubmitPushToken(pushToken, playerId));
 	}
 
     public void InitAuthentication()
@@ -692,7 +693,7 @@ public class NetworkManager : MonoBehaviour
     public class ChatHistory
     {
         public bool success { get; set; }
-        public List<List<Request.Node>> data { get; set; }
+        public List<List<Network.Request.Node>> data { get; set; }
     }
 
     ChatHistory history;
