@@ -1,0 +1,29 @@
+# Set-up shared by ./start.sh and ./test.sh (sourced, not run): installs Mono when it is missing,
+# maps the game's fixed host names to this machine, builds, and starts the game server stand-in.
+cd "$(dirname "${BASH_SOURCE[0]}")" || exit 1
+
+HOSTS_LINE="127.0.0.1 game-server.example passengers.studio.example media.example www.bing.com www.timeapi.org"
+SERVER_EXE=stubs/Server/bin/Debug/net48/Server.exe
+
+if ! command -v mono >/dev/null; then
+  echo "Installing Mono (mono-devel)..."
+  apt-get update -qq && DEBIAN_FRONTEND=noninteractive apt-get install -y -qq mono-devel >/dev/null || exit 1
+fi
+
+grep -qxF "$HOSTS_LINE" /etc/hosts || echo "$HOSTS_LINE" >> /etc/hosts
+
+dotnet build tests/Tests.csproj -nologo -v q -clp:ErrorsOnly || exit 1
+dotnet build stubs/Server/Server.csproj -nologo -v q -clp:ErrorsOnly || exit 1
+
+start_server() {
+  pkill -f "$SERVER_EXE" 2>/dev/null && sleep 1
+  mono "$SERVER_EXE" "$@" &
+  SERVER_PID=$!
+  trap 'kill $SERVER_PID 2>/dev/null' EXIT
+  for _ in $(seq 1 100); do
+    (exec 3<>/dev/tcp/127.0.0.1/8081) 2>/dev/null && return 0
+    sleep 0.1
+  done
+  echo "The server stand-in did not start." >&2
+  return 1
+}
