@@ -79,8 +79,8 @@ namespace Server
                 }
                 if (r.story_open != 0)
                 {
-                    Push(new Request { status = new Status { story_id = r.story_open, status = StatusCodes["online"] } });
                     Program.Log($"story_open {r.story_open} (user {player.Id}) -> status online");
+                    Push(new Request { status = new Status { story_id = r.story_open, status = StatusCodes["online"] } });
                 }
                 if (r.reset)
                 {
@@ -133,25 +133,25 @@ namespace Server
             st.Next = story.After(n);
             if (n.status != null)
             {
-                Push(new Request { status = new Status { story_id = story.id, status = StatusCodes[n.status] } });
                 Program.Log($"send story {story.id} node {n.id}: status {n.status}");
+                Push(new Request { status = new Status { story_id = story.id, status = StatusCodes[n.status] } });
             }
             else if (n.decision != null || !string.IsNullOrEmpty(n.text))
             {
                 var nosave = n.text != null && n.text.StartsWith("nosave=");
                 if (!nosave) st.History.Add(Make(story.id, n));  // the game keeps no nosave= nodes either
                 if (n.decision != null) { st.Waiting = n.id; st.Next = 0; }
-                Push(new Request { node = Make(story.id, n) });
                 Program.Log($"send story {story.id} node {n.id}: " + (n.decision != null
                     ? "decision " + string.Join(" | ", n.decision.Select(c => c.button_text)) + " (waiting)"
                     : n.text + (nosave ? " (not kept)" : "")));
+                Push(new Request { node = Make(story.id, n) });
             }
             foreach (var u in n.unlock ?? new List<UnlockRef>())
             {
                 if (!player.Unlock(u.table, u.id)) continue;
                 var item = Store.Item(u.table, u.id);
-                Push(new Request { unlock = new Unlock { table = u.table, id = u.id, description = item?.description ?? "", long_description = item?.long_description ?? "" } });
                 Program.Log($"unlock {u.table} {u.id} (user {player.Id})");
+                Push(new Request { unlock = new Unlock { table = u.table, id = u.id, description = item?.description ?? "", long_description = item?.long_description ?? "" } });
             }
             if (st.Next == 0 && st.Waiting == 0) Program.Log($"story {story.id} finished (user {player.Id})");
         }

@@ -35,8 +35,9 @@ namespace Server
             time.OnGet += (s, e) => Time(e);
             var chat = new WebSocketServer(IPAddress.Loopback, 3344);
             chat.AddWebSocketService<ChatSession>("/connect");
-            try { api.Start(); chat.Start(); time.Start(); }
-            catch (Exception ex) { Log("cannot listen: " + ex.Message); return 1; }
+            foreach (var (port, start) in new (int, Action)[] { (8081, api.Start), (3344, chat.Start), (80, time.Start) })
+                try { start(); }
+                catch (Exception ex) { Log($"cannot listen on 127.0.0.1:{port} (in use? port 80 needs root): {ex.Message}"); return 1; }
             Log("listening on 127.0.0.1: 8081 (api, media), 3344 (ws /connect), 80 (time)");
             Thread.Sleep(Timeout.Infinite);
             return 0;
@@ -45,8 +46,8 @@ namespace Server
         static void Time(HttpRequestEventArgs e)
         {
             var now = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ssZ");
-            Reply(e, 200, "text/plain", Encoding.UTF8.GetBytes(now));
             Log("GET " + e.Request.Url + " -> time " + now);
+            Reply(e, 200, "text/plain", Encoding.UTF8.GetBytes(now));
         }
 
         static void Api(HttpRequestEventArgs e)
@@ -66,26 +67,26 @@ namespace Server
                     var p = Store.ByToken(req.Headers["x-access-token"]);
                     if (p == null)
                     {
-                        Json(e, new { success = false, message = "unknown token" }, 401);
                         Log(what + " -> unknown token");
+                        Json(e, new { success = false, message = "unknown token" }, 401);
                         return;
                     }
                     var data = Store.Data;
                     if (name == "app_labels")
                     {
-                        Json(e, new { success = true, message = "ok", data = data.labels });
                         Log($"{what} -> {data.labels.Count} labels (user {p.Id})");
+                        Json(e, new { success = true, message = "ok", data = data.labels });
                     }
                     else if (name == "stories")
                     {
-                        Json(e, new { success = true, data = data.stories.Select(s => new { _id = "story-" + s.id, s.id, s.title, s.description, s.icon }) });
                         Log($"{what} -> {data.stories.Count} stories (user {p.Id})");
+                        Json(e, new { success = true, data = data.stories.Select(s => new { _id = "story-" + s.id, s.id, s.title, s.description, s.icon }) });
                     }
                     else if (name.StartsWith("game_tables/") && data.tables.TryGetValue(name.Substring(12), out var items))
                     {
                         var table = name.Substring(12);
-                        Json(e, new { success = true, data = items.Select(i => new { _id = table + "-" + i.id, i.id, i.description, i.long_description }) });
                         Log($"{what} -> {items.Count} items (user {p.Id})");
+                        Json(e, new { success = true, data = items.Select(i => new { _id = table + "-" + i.id, i.id, i.description, i.long_description }) });
                     }
                     else if (name == "chat_history")
                     {
@@ -93,23 +94,23 @@ namespace Server
                         int max = data.stories.Count == 0 ? 0 : data.stories.Max(s => s.id);
                         var history = Enumerable.Range(0, max + 1)
                             .Select(i => p.Stories.TryGetValue(i, out var st) ? st.History : new List<Network.Request.Node>()).ToList();
-                        Json(e, new { success = true, data = history });
                         Log($"{what} -> user {p.Id}: " + string.Join(", ", data.stories.Select(s => $"story {s.id} {history[s.id].Count} nodes")));
+                        Json(e, new { success = true, data = history });
                     }
                     else if (name == "link_facebook")
                     {
                         p.FacebookId = Get(form, "FacebookId");
                         p.FacebookToken = Get(form, "Token");
-                        Json(e, new { success = true, message = "linked" });
                         Log($"{what} user {p.Id} FacebookId={p.FacebookId} Token={p.FacebookToken}");
+                        Json(e, new { success = true, message = "linked" });
                     }
                     else if (name == "set_device")
                     {
                         p.RegistrationId = Get(form, "RegistrationId");
                         p.HardwareId = Get(form, "HardwareId");
                         p.Device = Get(form, "Device");
-                        Json(e, new { success = true, message = "device set" });
                         Log($"{what} user {p.Id} RegistrationId={p.RegistrationId} HardwareId={p.HardwareId} Device={p.Device}");
+                        Json(e, new { success = true, message = "device set" });
                     }
                     else NotFound(e, what);
                 }
@@ -143,10 +144,12 @@ namespace Server
             }
             if (p == null)
             {
-                Json(e, new { success = false, message = "unknown Type" });
                 Log($"{what} Type={type} -> refused");
+                Json(e, new { success = false, message = "unknown Type" });
                 return;
             }
+            Log($"{what} Type={type}" + (type == "Facebook" ? " FacebookId=" + p.FacebookId : "") +
+                $" -> user {p.Id} ({(found ? "returning" : "new")})");
             Json(e, new
             {
                 success = true,
@@ -162,8 +165,6 @@ namespace Server
                     Media = p.Dashboard("media"),
                 }
             });
-            Log($"{what} Type={type}" + (type == "Facebook" ? " FacebookId=" + p.FacebookId : "") +
-                $" -> user {p.Id} ({(found ? "returning" : "new")})");
         }
 
         static void Media(HttpRequestEventArgs e, string what, string key)
@@ -171,14 +172,14 @@ namespace Server
             var file = Path.Combine(Home, "media", Path.GetFileName(Uri.UnescapeDataString(key)));
             if (!File.Exists(file)) { NotFound(e, what); return; }
             var bytes = File.ReadAllBytes(file);
-            Reply(e, 200, "image/png", bytes);
             Log($"{what} -> {bytes.Length} bytes");
+            Reply(e, 200, "image/png", bytes);
         }
 
         static void NotFound(HttpRequestEventArgs e, string what)
         {
-            Json(e, new { success = false, message = "not found" }, 404);
             Log(what + " -> 404");
+            Json(e, new { success = false, message = "not found" }, 404);
         }
 
         static string Get(Dictionary<string, string> form, string key) => form.TryGetValue(key, out var v) ? v : null;
