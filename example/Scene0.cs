@@ -83,6 +83,7 @@ public static class Scene0
         menu.transform.localPosition = new Vector3(0, -1920, 0);
         mainMenu.mainMenu_GO = menu.GetComponent<RectTransform>();
         mainMenu.mainMenuCanvas = Canvas(menu, 0, false);
+        mainMenu.mainMenuCanvas.blocksRaycasts = true;
 
         var header = Go("Header", menu.transform);
         mainMenu.header_GO = header;
