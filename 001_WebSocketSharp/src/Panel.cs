@@ -53,8 +53,8 @@ public class Panel : MonoBehaviour
         BackButtonHandler._instance.readyForInput = false;
         Invoke("ShowBigContent", 1.0f);
 
-        // The tile's own button is turned off so the open panel cannot be reopened; nothing shown
-        // here turns it back on.
+        // The tile's own button is turned off so the open panel cannot be reopened; Close turns it
+        // back on after the close animation.
         StartCoroutine(SetButtonInteractable(GetComponent<Button>(), 0.0f, false));
         EnableDisableGameObject(closeButton.gameObject, closeButtonOnTime, true);
     }
@@ -81,6 +81,7 @@ public class Panel : MonoBehaviour
         Invoke("ShowSmallContent", 1.0f);
 
         EnableDisableGameObject(closeButton.gameObject, 0, false);
+        StartCoroutine(SetButtonInteractable(GetComponent<Button>(), 1.0f, true));
     }
 
     /// <summary>
