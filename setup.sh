@@ -16,10 +16,10 @@ dotnet build tests/Tests.csproj -nologo -v q -clp:ErrorsOnly || exit 1
 dotnet build stubs/Server/Server.csproj -nologo -v q -clp:ErrorsOnly || exit 1
 
 start_server() {
-  pkill -f "$SERVER_EXE" 2>/dev/null && sleep 1
+  pkill -f net48/Server.exe 2>/dev/null && sleep 1
   mono "$SERVER_EXE" "$@" &
   SERVER_PID=$!
-  trap 'kill $SERVER_PID 2>/dev/null' EXIT
+  trap "pkill -f net48/Server.exe" EXIT
   for _ in $(seq 1 100); do
     (exec 3<>/dev/tcp/127.0.0.1/8081) 2>/dev/null && return 0
     sleep 0.1

@@ -61,6 +61,7 @@ public static class Scene0
         mainMenu.blackBG_GO = Img("BlackBackground", canvas).rectTransform;
         mainMenu.heroTitle_GO = Label("HeroTitle", canvas, "A CHAT STORY").rectTransform;
         mainMenu.passengersTitle_GO = Label("GameTitle", canvas, "THE INVESTIGATION").rectTransform;
+        mainMenu.heroTitle_GO.GetComponent<Text>().color = mainMenu.passengersTitle_GO.GetComponent<Text>().color = new Color(1, 1, 1, 0);
         mainMenu.starField_PS = settings.starField_PS = starField;
 
         // Login choice, below the screen until PostLaunch_CO slides it in.

@@ -1,0 +1,45 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+/// <summary>The small scripts of the scene, and the request queue the image tiles rest on: jobs 25 and 12.</summary>
+public class SceneScriptTests : GameTest
+{
+    [Fact]
+    public void SmallScriptsShowVersionScrollStarsFaceTheCameraAndTypeTheConnectingText()
+    {
+        Launch();
+        Wait(1);
+        Assert.Equal("v" + Application.version, TextOf("VersionText"));
+        Assert.True(Find<Renderer>("StarFieldBackground").material.mainTextureOffset.x > 0);
+        Assert.Equal(Quaternion.LookRotation(Camera.main.transform.forward), GameObject.Find("StarField").transform.rotation);
+
+        SkipLogin();
+        WaitFor(() => TextOf("ConnectingText").StartsWith("TUNING"));
+        var sound = SoundManager.Instance;
+        SceneManager.LoadScene(0);
+        Wait(0.1f);
+        Assert.Same(sound, SoundManager.Instance);
+    }
+
+    [Fact]
+    public void RequestQueueGrantsTwoAtOnceFromTheCurrentQueueOnceExecuting()
+    {
+        var requests = new GameObject("Requests").AddComponent<RequestManager>();
+        requests.Init();
+        int granted = 0, other = 0;
+        requests.SetCurrentQueue(2);
+        requests.AddRequest(() => other++);
+        requests.SetCurrentQueue(1);
+        for (int i = 0; i < 3; i++) requests.AddRequest(() => granted++);
+
+        Wait(1);
+        Assert.Equal(0, granted);
+        requests.isExecute = true;
+        Wait(2);
+        Assert.Equal((2, 0), (granted, other));
+        requests.OnExecutionDone();
+        Wait(1);
+        Assert.Equal(3, granted);
+    }
+}
