@@ -154,24 +154,11 @@ public static class Scene0
         }
 
         // The timer, on the dashboard and again on the investigation snapshot.
-        var timerBox = Go("Timer", dashboard).transform;
-        Label("StartTimeLabel", timerBox, "", out texts.StartTimeText);
-        Label("StartTime", timerBox, "", out timer.startTimeText01);
-        Label("ElapsedTimeLabel", timerBox, "", out texts.ElapseTimeText);
-        Label("ElapsedTime", timerBox, "", out timer.elapsedTimeText01);
-        Label("AvalonDistanceLabel", timerBox, "", out texts.AvalonDistanceText);
-        Label("AvalonDistance", timerBox, "", out timer.avalonDistanceText01);
-        Label("TransmissionLabel", timerBox, "", out texts.TransmissionText);
-        Label("RequiredTransmission", timerBox, "", out timer.requiredTransmissionText01);
+        (texts.StartTimeText, timer.startTimeText01, texts.ElapseTimeText, timer.elapsedTimeText01, texts.AvalonDistanceText,
+            timer.avalonDistanceText01, texts.TransmissionText, timer.requiredTransmissionText01) = TimerTexts(Go("Timer", dashboard).transform);
         var snapshotBox = snapshotPanel.smallContent;
-        Label("StartTimeLabel", snapshotBox, "", out texts.StartTimeText1);
-        Label("StartTime", snapshotBox, "", out timer.startTimeText02);
-        Label("ElapsedTimeLabel", snapshotBox, "", out texts.ElapseTimeText1);
-        Label("ElapsedTime", snapshotBox, "", out timer.elapsedTimeText02);
-        Label("AvalonDistanceLabel", snapshotBox, "", out texts.AvalonDistanceText1);
-        Label("AvalonDistance", snapshotBox, "", out timer.avalonDistanceText02);
-        Label("TransmissionLabel", snapshotBox, "", out texts.TransmissionText1);
-        Label("RequiredTransmission", snapshotBox, "", out timer.requiredTransmissionText02);
+        (texts.StartTimeText1, timer.startTimeText02, texts.ElapseTimeText1, timer.elapsedTimeText02, texts.AvalonDistanceText1,
+            timer.avalonDistanceText02, texts.TransmissionText1, timer.requiredTransmissionText02) = TimerTexts(snapshotBox);
         timer.MultiplierText = Label("Multiplier", snapshotBox, "");
         timer.RequiredTransmissionText = Label("RequiredTransmissionTotal", snapshotBox, "");
 
@@ -345,6 +332,11 @@ public static class Scene0
         panel.closeButtonOnTime = 1f;
         return panel;
     }
+
+    // The timer's labels and values: start, elapsed time, distance and required transmission.
+    static (Text, Text, Text, Text, Text, Text, Text, Text) TimerTexts(Transform box) =>
+        (Label("StartTimeLabel", box, ""), Label("StartTime", box, ""), Label("ElapsedTimeLabel", box, ""), Label("ElapsedTime", box, ""),
+         Label("AvalonDistanceLabel", box, ""), Label("AvalonDistance", box, ""), Label("TransmissionLabel", box, ""), Label("RequiredTransmission", box, ""));
 
     static Transform Big(Panel panel, string name) => Go(name, panel.bigContent.GetChild(0)).transform;
 

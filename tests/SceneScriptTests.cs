@@ -15,7 +15,10 @@ public class SceneScriptTests : GameTest
         Assert.Equal(Quaternion.LookRotation(Camera.main.transform.forward), GameObject.Find("StarField").transform.rotation);
 
         SkipLogin();
-        WaitFor(() => TextOf("ConnectingText").StartsWith("TUNING"));
+        var typer = FindObject<MainMenu>().loadingText_GO.GetComponent<TypeWriterTextEffect>();
+        var typed = typer.GetComponent<UnityEngine.UI.Text>();
+        // Each step shows the typed part and one random character after it.
+        WaitFor(() => typed.text.Length >= 4 && typer.fullText.StartsWith(typed.text.Substring(0, typed.text.Length - 1)));
         var sound = SoundManager.Instance;
         SceneManager.LoadScene(0);
         Wait(0.1f);
