@@ -248,6 +248,7 @@ public static class Scene0
         var viewer = Go("ImageViewer", chatView, typeof(CanvasGroup));
         chatHandler.imageViewer_CG = Canvas(viewer, 0, false);
         var viewerImage = Img("ViewerImage", viewer.transform);
+        viewerImage.sprite = Placeholder("image_loading");
         viewerImage.gameObject.AddComponent<ImageInfo>().incomingImage = viewerImage;
         Btn("ViewerBackButton", viewer.transform, "Back", chatHandler.BackToChat);
         chatHandler.incomingText_GO = BubblePrefab("IncomingText");
@@ -380,6 +381,7 @@ public static class Scene0
         var frame = Go("Frame", bubble.transform, typeof(VerticalLayoutGroup));
         frame.transform.SetAsFirstSibling();
         var image = Img("Image", frame.transform);
+        image.sprite = Placeholder("image_loading");
         image.gameObject.AddComponent<ImageInfo>().incomingImage = image;
         return bubble;
     }
