@@ -307,16 +307,14 @@ public static class Scene0
         highLight.NotificationImage = Img("Notification", go.transform);
         highLight.NotificationImage.gameObject.SetActive(false);
         highLight.DefaultColor = Color.white;
-        if (name == "TaskLog") go.AddComponent<TaskLogHandler>();
-        if (name == "ImagePanel") go.AddComponent<ImagePanelHandler>();
-        if (name == "InvestigationTools") go.AddComponent<InvestigationToolHandler>();
-        if (name == "AvalonTransmission") go.AddComponent<AvalonTransmissionHandler>();
 
+        // The tile's button opens the panel and tells the dashboard panel's handler.
         var button = go.AddComponent<Button>();
         button.onClick.AddListener(() => panels.OpenPanel(panel));
-        if (name == "TaskLog") button.onClick.AddListener(go.GetComponent<TaskLogHandler>().OnPanelClicked);
-        if (name == "ImagePanel") button.onClick.AddListener(go.GetComponent<ImagePanelHandler>().OnPanelClicked);
-        if (name == "InvestigationTools" || name == "AvalonTransmission") button.onClick.AddListener(go.GetComponent<AvalonTransmissionHandler>().OnPanelClicked);
+        if (name == "TaskLog") button.onClick.AddListener(go.AddComponent<TaskLogHandler>().OnPanelClicked);
+        if (name == "ImagePanel") button.onClick.AddListener(go.AddComponent<ImagePanelHandler>().OnPanelClicked);
+        if (name == "InvestigationTools") button.onClick.AddListener(go.AddComponent<InvestigationToolHandler>().OnPanelClicked);
+        if (name == "AvalonTransmission") button.onClick.AddListener(go.AddComponent<AvalonTransmissionHandler>().OnPanelClicked);
         button.onClick.AddListener(ui.OnScaleUp);
 
         panel.smallContent = Go("SmallContent", go.transform).GetComponent<RectTransform>();
