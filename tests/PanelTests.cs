@@ -99,7 +99,8 @@ public class PanelTests : GameTest
         Wait(3.5f);
         Assert.Equal(popUp, State.CurrentPopUpStates);
         Assert.True(Active(panel + "/BigContent"));
-        Assert.Equal(title ?? GameObject.Find(panel + "/BigTitle").GetComponent<AnimateText>().fullText, TextOf(panel + "/BigTitle"));
+        string fullTitle = title ?? GameObject.Find(panel + "/BigTitle").GetComponent<AnimateText>().fullText;
+        WaitFor(() => TextOf(panel + "/BigTitle") == fullTitle, 10);
         Assert.Contains("not clicked", Player.Command("click " + panel));
 
         Click(panel + "/CloseButton");
