@@ -49,6 +49,15 @@ public class PanelTests : GameTest
         Assert.Equal(2, rows[1].id);
         Assert.Equal("task_done", tasks.smalltaskContainer.GetChild(0).GetComponent<TaskIcon>().taskIcon.sprite.name);
         Assert.Equal("task_pending", tasks.smalltaskContainer.GetChild(1).GetComponent<TaskIcon>().taskIcon.sprite.name);
+
+        // Task 4 arrives while task 3 has no row yet: its own icon is done, and its row is not added twice.
+        tasks.Notify(new Network.Request.Unlock { table = "task_log", id = 4 });
+        Assert.Equal(new[] { 1, 2, 4 }, tasks.container.Cast<Transform>().Select(t => t.GetComponent<TaskLog>().id));
+        Assert.False(tasks.smalltaskContainer.GetChild(2).GetComponent<TaskIcon>().isDone);
+        Assert.True(tasks.smalltaskContainer.GetChild(3).GetComponent<TaskIcon>().isDone);
+        // An unread task is found by its id, not by its list position.
+        tasks.UpdateUnreadList(2);
+        Assert.True(tasks.container.GetChild(1).GetComponent<TaskLog>().isDone);
     }
 
     [Fact]
@@ -102,11 +111,14 @@ public class PanelTests : GameTest
         string fullTitle = title ?? GameObject.Find(panel + "/BigTitle").GetComponent<AnimateText>().fullText;
         WaitFor(() => TextOf(panel + "/BigTitle") == fullTitle, 10);
         Assert.Contains("not clicked", Player.Command("click " + panel));
+        var others = GameObject.Find(panel).transform.parent.Cast<Transform>().Where(other => other.GetComponent<Panel>() != null && other.name != panel);
+        Assert.All(others, other => Assert.Contains("Show=False", Player.Command("show " + other.name).Split('\n')[0]));
 
         Click(panel + "/CloseButton");
         Wait(2);
         Assert.Equal(PopUpStates.NONE, State.CurrentPopUpStates);
         Assert.False(Active(panel + "/BigContent"));
         Assert.Equal("", TextOf(panel + "/BigTitle"));
+        Assert.All(FindObject<MainMenu>().carousel_GO.transform.Cast<Transform>(), item => Assert.True(item.GetComponentInChildren<CanvasGroup>().interactable));
     }
 }

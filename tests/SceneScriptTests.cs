@@ -19,6 +19,10 @@ public class SceneScriptTests : GameTest
         var typed = typer.GetComponent<UnityEngine.UI.Text>();
         // Each step shows the typed part and one random character after it.
         WaitFor(() => typed.text.Length >= 4 && typer.fullText.StartsWith(typed.text.Substring(0, typed.text.Length - 1)));
+        // At the engine's own pace the typing ends, with the whole text, before the loading does.
+        Player.TimeScale = 1;
+        try { WaitFor(() => typed.text == typer.fullText, 20); }
+        finally { Player.TimeScale = 10; }
         var sound = SoundManager.Instance;
         SceneManager.LoadScene(0);
         Wait(0.1f);

@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -108,6 +110,15 @@ public class StartTests : GameTest
         Assert.Equal(DateTime.Now.Year.ToString(), TextOf("Timer/StartTime").Split(' ')[2].Substring(0, 4));
         Assert.EndsWith(" Light years", TextOf("Timer/AvalonDistance"));
         Assert.EndsWith(" Light years", TextOf("Timer/RequiredTransmission"));
+
+        // A time reply that is not a date, before any time was fetched: the device time is used.
+        var timer = FindObject<MyTimer>();
+        typeof(MyTimer).GetField("curerenttime", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(timer, default(DateTime));
+        var reply = new WWW("http://game-server.example:8081/passenger/v1/api/media/cryo_bay.png");
+        timer.StartCoroutine((IEnumerator)typeof(MyTimer).GetMethod("WaitForRequest", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(timer, new object[] { reply }));
+        WaitFor(() => reply.isDone);
+        Wait(2);
+        Assert.Matches(@"^00:\d\d:\d\d$", TextOf("Timer/ElapsedTime"));
     }
 
     [Fact]

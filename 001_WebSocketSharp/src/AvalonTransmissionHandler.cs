@@ -38,8 +38,8 @@ public class AvalonTransmissionHandler : MonoBehaviour
     protected List<Network.Request.Unlock> transmissionList;
     private List<Network.Request.Unlock> unreadTransmissionList;
     /// <summary>
-    /// Nothing in this class adds to this list, so the duplicate check below returns false unless
-    /// something outside fills it.
+    /// Filled as unread items are acknowledged, so the duplicate check below drops them when they
+    /// are notified again.
     /// </summary>
     private List<Network.Request.Unlock> readTransmissionList;
     private PanelStat panelStat = PanelStat.NoTransmission;
@@ -161,6 +161,7 @@ public class AvalonTransmissionHandler : MonoBehaviour
                 NetworkManager.Instace.SendAcknoledge(unreadTransmissionList[i].table, unreadTransmissionList[i].id);
             }
 
+            readTransmissionList.AddRange(unreadTransmissionList);
             unreadTransmissionList.Clear();
         
         SetAleartMessage(unreadTransmissionList.Count.ToString(), messageContainer.childCount.ToString());

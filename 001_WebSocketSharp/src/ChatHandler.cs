@@ -195,6 +195,7 @@ public class ChatHandler : MonoBehaviour
                 }
 
             }
+            wwwRequest.Dispose();
         }
 
         if (myTexture != null)

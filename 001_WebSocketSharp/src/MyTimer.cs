@@ -110,9 +110,11 @@ public class MyTimer : MonoBehaviour
         // check for errors
         if (www.error == null)
         {
-            // Convert.ToDateTime throws on a reply it cannot parse; only a transport error goes to
-            // the fallback below.
-            curerenttime = Convert.ToDateTime(www.text);
+            // A reply that is not a date falls back to the device time, as a transport error does.
+            if (!DateTime.TryParse(www.text, out curerenttime))
+            {
+                curerenttime = System.DateTime.Now;
+            }
         }
         else
         {

@@ -9,6 +9,7 @@ using Network.Response;
 using System;
 using UnityEngine.SceneManagement;
 using System.Collections.Generic;
+using System.Collections.Concurrent;
 using System.Threading;
 using WebSocketSharp;
 
@@ -22,8 +23,9 @@ public class NetworkChatTest : MonoBehaviour
     public GameObject popupWindow;
     public List<int> storyID;
 
-    private Queue<Network.Request.Request> incomingQ = new Queue<Network.Request.Request>();
-    private Queue<Network.Response.Response> outgoingQ = new Queue<Network.Response.Response>();
+    // Filled and emptied from the socket and ping threads as well as the main thread.
+    private ConcurrentQueue<Network.Request.Request> incomingQ = new ConcurrentQueue<Network.Request.Request>();
+    private ConcurrentQueue<Network.Response.Response> outgoingQ = new ConcurrentQueue<Network.Response.Response>();
 
     private WebSocket socket;
     private Status status;
@@ -73,7 +75,7 @@ public class NetworkChatTest : MonoBehaviour
     }
 
     public void pingCoroutine() {
-        int tries = 3;
+        int tries = 0;
         while(true) {
             if(!socket.Ping()) {
                 tries++;
@@ -84,8 +86,9 @@ public class NetworkChatTest : MonoBehaviour
             } else {
                 tries = 0;
             }
-            if(outgoingQ.Count > 0) {
-                SendQueuedResponse(outgoingQ.Dequeue());
+            Network.Response.Response outgoing;
+            if(outgoingQ.TryDequeue(out outgoing)) {
+                SendQueuedResponse(outgoing);
             }
             Thread.Sleep(250);
         }
@@ -106,8 +109,9 @@ public class NetworkChatTest : MonoBehaviour
     IEnumerator processIncomingQueueCoroutine;
     IEnumerator ProcessIncomingQ() {
         while(true) {
-            if(incomingQ.Count > 0) {
-                ProcessMessage(incomingQ.Dequeue());
+            Network.Request.Request incoming;
+            if(incomingQ.TryDequeue(out incoming)) {
+                ProcessMessage(incoming);
             }
             if(!isConnected) {
                 NetworkManager.Instace.OnDownLoadFail();
@@ -132,7 +136,7 @@ public class NetworkChatTest : MonoBehaviour
             } else if(msg.node != null) {
                 if(msg.node.text.Length > 0) {
                     if(msg.node.text.Length > 7 && msg.node.text.Substring(0,7) == "nosave=") {
-                        msg.node.text = msg.node.text.Replace("nosave=", string.Empty);
+                        msg.node.text = msg.node.text.Substring(7);
                     } else {
                         storyDataHandler.AddMessageToChatList(msg.node.story_id, msg.node);
                     }

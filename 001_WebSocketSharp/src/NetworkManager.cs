@@ -67,6 +67,11 @@ public class NetworkManager : MonoBehaviour
             {
                 StartCoroutine(Authenticate((isSuccess) =>
                 {
+                    if (!isSuccess)
+                    {
+                        OnDownLoadFail();
+                        return;
+                    }
                     mainMenu.PostFBLogin();
                     StartCoroutine(DownloadLabels((flag) =>
                     {
@@ -237,13 +242,16 @@ public class NetworkManager : MonoBehaviour
                     }
                 }
                 unlockList.Sort();
-                int lastTaskOrderIndex = unlockList[unlockList.Count - 1];
-                taskLogHandler.UpdateReadList(lastTaskOrderIndex);
-                for (int i = 0; i < unlockIdList.Count; i++)
+                if (unlockList.Count > 0)
                 {
-                    taskLogHandler.CompleteFillTask(unlockIdList[i]);
+                    int lastTaskOrderIndex = unlockList[unlockList.Count - 1];
+                    taskLogHandler.UpdateReadList(lastTaskOrderIndex);
+                    for (int i = 0; i < unlockIdList.Count; i++)
+                    {
+                        taskLogHandler.CompleteFillTask(unlockIdList[i]);
+                    }
+                    taskLogHandler.UpdateNextTask((lastTaskOrderIndex + 1));
                 }
-                taskLogHandler.UpdateNextTask((lastTaskOrderIndex + 1));
             }
             yield return new WaitForSeconds(0.3f);
             if(currentAuth.data.InvestigationTool.Count > 0)
@@ -823,6 +831,7 @@ public class NetworkManager : MonoBehaviour
                     File.WriteAllBytes(imageFilePath, fileData);
                 }
             }
+            wwwRequest.Dispose();
         }
 
         OnDownloadComplete.Invoke(fileData, originalFileName);

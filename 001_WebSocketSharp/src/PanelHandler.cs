@@ -129,6 +129,12 @@ public class PanelHandler : MonoBehaviour
             VideoPanel.Hide(false);
             InvestigationSnapShot.Hide(false);
         }
+        else if (panel.name == PanelName.VideoPanel.ToString())
+        {
+            SettingPanel.Hide(false);
+            InvestigationSnapShot.Hide(false);
+            ResetPanel.Hide(false);
+        }
     }
 
     public void ClosePanel(Panel panel)
@@ -198,6 +204,13 @@ public class PanelHandler : MonoBehaviour
             SettingPanel.Show(false);
             VideoPanel.Show(false);
             InvestigationSnapShot.Show(false);
+            Invoke("EnableMessenger", 1.1f);
+        }
+        else if (panel.name == PanelName.VideoPanel.ToString())
+        {
+            SettingPanel.Show(false);
+            InvestigationSnapShot.Show(false);
+            ResetPanel.Show(false);
             Invoke("EnableMessenger", 1.1f);
         }
     }

@@ -92,9 +92,9 @@ public class RequestManager : MonoBehaviour {
 	}
 	
 	public void Pause(int queueId) {
-		// Pausing only deactivates the queue when it has been created; its pending requests stay
-		// for Resume.
-		if (queueList.ContainsKey(queueId)) {
+		// Pausing only deactivates the queue when it has been created and is the active one; its
+		// pending requests stay for Resume.
+		if (queueList.ContainsKey(queueId) && currentQueueId == queueId) {
 			currentQueueId = -1;
 		}
 	}

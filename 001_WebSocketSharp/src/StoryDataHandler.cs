@@ -301,7 +301,7 @@ public class StoryDataHandler : MonoBehaviour
 
                         string departmentName = storyList[key - 1].title;
                         temp_GO.GetComponentInChildren<ChatButtonData>().SetDepartmentInfo(icon, departmentName);
-                        chatStoryButtons[story_id] = temp_GO;
+                        chatStoryButtons[key] = temp_GO;
                     }
                 }
             }

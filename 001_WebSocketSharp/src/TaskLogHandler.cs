@@ -81,6 +81,7 @@ public class TaskLogHandler : MonoBehaviour
         panelStat = PanelStat.NewTaskLog;
         bool isReached = false;
         bool isNextExists = false;
+        int nextIndex = container.childCount;
         // Row i and icon i are expected to be the same task. The loop is bounded by the row count,
         // which must not exceed the icon count.
         for (int a = 0; a < container.childCount; a++)
@@ -111,6 +112,7 @@ public class TaskLogHandler : MonoBehaviour
                     if(taskLogList.Count> a)
                     {
                         CreateTaskLog(taskLogList[a], true);
+                        nextIndex = a + 1;
                     }
                             break;
                         }
@@ -121,11 +123,12 @@ public class TaskLogHandler : MonoBehaviour
             }
         }
 
-        // Adds the task at position childCount, so rows keep the taskLogList order. Nothing is
-        // added past the end of the list.
+        // Adds the task after the one that arrived (at position childCount when its row was
+        // already shown), so a row just added as done is not added again. Nothing is added past
+        // the end of the list.
         if (!isNextExists)
         {
-            CreateNewTask(container.childCount);
+            CreateNewTask(nextIndex);
         }
       
         if (currentVisbility == VisibilityStat.Open)
@@ -207,8 +210,8 @@ public class TaskLogHandler : MonoBehaviour
         if (isDone)
         {
             msg.GetComponent<TaskLog>().OnTaskComplete();
-            // Assumes the new row's sibling index matches its icon's index in the icon strip.
-            smalltaskContainer.GetChild(msg.transform.GetSiblingIndex()).GetComponent<TaskIcon>().OnTaskArrived();
+            // Icons are made in taskLogList order, so the task's list position is its icon's index.
+            smalltaskContainer.GetChild(taskLogList.IndexOf(unlock)).GetComponent<TaskIcon>().OnTaskArrived();
         }
       
     }
@@ -251,10 +254,6 @@ public class TaskLogHandler : MonoBehaviour
         
     }
 
-    /// <summary>
-    /// Passes the list position, not the id, to OnNewtaskLogArrived, which compares it with icon
-    /// ids.
-    /// </summary>
     public void UpdateUnreadList(int id)
     {
        
@@ -264,7 +263,7 @@ public class TaskLogHandler : MonoBehaviour
             if (taskLogList[a].id.CompareTo(id) == 0)
             {
                 unreadTaskLogList.Add(taskLogList[a]);
-                OnNewtaskLogArrived(a);
+                OnNewtaskLogArrived(id);
                 break;
             }
         }

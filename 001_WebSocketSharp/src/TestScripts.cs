@@ -26,19 +26,27 @@ public class TestScripts : MonoBehaviour
 
     IEnumerator LoginToFacebook()
     {
-        // Login runs asynchronously; the loop below polls until it succeeds, so a cancelled login
-        // leaves the loader spinning.
-        FB.LogInWithReadPermissions(new List<string>() { "public_profile", "email","user_friends" });
+        // Login runs asynchronously; the loop below polls until its callback comes, so a cancelled
+        // or failed login hides the loader too.
+        bool isLoginDone = false;
+        FB.LogInWithReadPermissions(new List<string>() { "public_profile", "email","user_friends" }, result => isLoginDone = true);
 
         loader.gameObject.SetActive(true);
-        while (!FB.IsLoggedIn)
+        while (!isLoginDone)
         {
             LeanTween.rotateAround(loader, Vector3.forward,loaderSpeed, 1.0f);
 
             yield return null;
         }
 
-        SomeProccessOnLogin();
+        if (FB.IsLoggedIn)
+        {
+            SomeProccessOnLogin();
+        }
+        else
+        {
+            loader.gameObject.SetActive(false);
+        }
     }
 
     void SomeProccessOnLogin()

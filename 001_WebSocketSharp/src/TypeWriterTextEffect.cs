@@ -40,7 +40,7 @@ public class TypeWriterTextEffect : MonoBehaviour{
             yield return new WaitForSeconds(delayBeteweenChars);
 
             //Display text
-            animatedText.text = fullText.Substring(0, i);
+            animatedText.text = fullText.Substring(0, i + 1);
         }
 
         yield return new WaitForSeconds(2.0f);
