@@ -18,7 +18,7 @@ public class AnimateText : MonoBehaviour
         animatedText = GetComponent<Text>();
     }
 
-    public void ShowTextonenable()
+    public void ShowTextOnEnable()
     {
         StopAllCoroutines();
         StartCoroutine(ShowText());

@@ -44,17 +44,17 @@ public class AvalonTransmissionHandler : MonoBehaviour
     private List<Network.Request.Unlock> readTransmissionList;
     private PanelStat panelStat = PanelStat.NoTransmission;
     public HighLight highLight;
-    private VisibilityStat currentVisbility;
+    private VisibilityStat currentVisibility;
     // Start is called before the first frame update
     void Start()
     {
         readTransmissionList = new List<Network.Request.Unlock>();
         unreadTransmissionList = new List<Network.Request.Unlock>();
         transmissionList = new List<Network.Request.Unlock>();
-        SetAleartMessage("0","0");
+        SetAlertMessage("0","0");
     }
 
-    public void SetAleartMessage(string unread,string total)
+    public void SetAlertMessage(string unread,string total)
     {
         unreadTransmission.text = unread;
         totalTransmission.text = total;
@@ -75,7 +75,7 @@ public class AvalonTransmissionHandler : MonoBehaviour
             // The incoming unlock is queued for acknowledgement, but the message text shown comes
             // from the stored entry with the same id.
             unreadTransmissionList.Add(unlock);
-            OnNewTransmissonArrived(transmissionList[a]);
+            OnNewTransmissionArrived(transmissionList[a]);
             break;
             }
         }
@@ -98,18 +98,18 @@ public class AvalonTransmissionHandler : MonoBehaviour
     /// The total count is taken from the container's child count, so it includes messages added by
     /// UpdateReadList as well as new arrivals.
     /// </summary>
-    private void OnNewTransmissonArrived(Unlock unlock)
+    private void OnNewTransmissionArrived(Unlock unlock)
     {
        
                 panelStat = PanelStat.Unread;
                 AddMessage(unlock.description, unlock.long_description);
-                SetAleartMessage(unreadTransmissionList.Count.ToString(), messageContainer.childCount.ToString());
+                SetAlertMessage(unreadTransmissionList.Count.ToString(), messageContainer.childCount.ToString());
                
                 // With the panel open the message counts as read at once and is acknowledged now;
                 // otherwise the highlight stays on until the panel is clicked.
-                if (currentVisbility == VisibilityStat.Open)
+                if (currentVisibility == VisibilityStat.Open)
                 {
-                    OnTrasmissionReadComplete();
+                    OnTransmissionReadComplete();
                 }
                 else
                 {
@@ -145,26 +145,26 @@ public class AvalonTransmissionHandler : MonoBehaviour
 
     public void OnClosed()
     {
-        currentVisbility = VisibilityStat.Closed;
+        currentVisibility = VisibilityStat.Closed;
     }
 
     /// <summary>
     /// Sends one acknowledgement per queued unread item and then empties the queue, so each item is
     /// sent once per queue entry.
     /// </summary>
-    private void OnTrasmissionReadComplete()
+    private void OnTransmissionReadComplete()
     {
-        highLight.StopHighLigh();
+        highLight.StopHighLight();
         panelStat = PanelStat.AllRead;
             for (var i = 0; i < unreadTransmissionList.Count; i++)
             {
-                NetworkManager.Instace.SendAcknoledge(unreadTransmissionList[i].table, unreadTransmissionList[i].id);
+                NetworkManager.Instance.SendAcknowledge(unreadTransmissionList[i].table, unreadTransmissionList[i].id);
             }
 
             readTransmissionList.AddRange(unreadTransmissionList);
             unreadTransmissionList.Clear();
         
-        SetAleartMessage(unreadTransmissionList.Count.ToString(), messageContainer.childCount.ToString());
+        SetAlertMessage(unreadTransmissionList.Count.ToString(), messageContainer.childCount.ToString());
        
         
     }
@@ -174,10 +174,10 @@ public class AvalonTransmissionHandler : MonoBehaviour
     /// </summary>
     public void OnPanelClicked()
     {
-        currentVisbility = VisibilityStat.Open;
+        currentVisibility = VisibilityStat.Open;
         if (panelStat == PanelStat.Unread)
         {
-            OnTrasmissionReadComplete();
+            OnTransmissionReadComplete();
         }
     }
 
@@ -188,7 +188,7 @@ public class AvalonTransmissionHandler : MonoBehaviour
             if (transmissionList[a].id.CompareTo(id) == 0)
             {
                 unreadTransmissionList.Add(transmissionList[a]);
-                OnNewTransmissonArrived(transmissionList[a]);
+                OnNewTransmissionArrived(transmissionList[a]);
                 break;
             }
         }
@@ -208,7 +208,7 @@ public class AvalonTransmissionHandler : MonoBehaviour
             }
         }
 
-        SetAleartMessage(unreadTransmissionList.Count.ToString(), messageContainer.childCount.ToString());
+        SetAlertMessage(unreadTransmissionList.Count.ToString(), messageContainer.childCount.ToString());
     }
 
     /// <summary>
@@ -216,12 +216,12 @@ public class AvalonTransmissionHandler : MonoBehaviour
     /// </summary>
     public void OnBackFromChat()
     {
-        if(currentVisbility == VisibilityStat.Open)
+        if(currentVisibility == VisibilityStat.Open)
         {
             if (unreadTransmissionList.Count > 0)
             {
                 Debug.Log("Send Ack");
-                OnTrasmissionReadComplete();
+                OnTransmissionReadComplete();
             }
         }
     }

@@ -17,7 +17,7 @@ public class BackButtonHandler : MonoBehaviour
     public Button chatUIBackButton;
     public Button creditUIBackButton;
 
-    PanelHandler panelHanlderInstance;
+    PanelHandler panelHandler;
 
     public ImagePreview imagePrview;
     public ChatHandler chatHandler;
@@ -57,7 +57,7 @@ public class BackButtonHandler : MonoBehaviour
             DestroyImmediate(this);
         }
         readyForInput = true;
-        panelHanlderInstance = GetComponent<PanelHandler>();
+        panelHandler = GetComponent<PanelHandler>();
     }
 
     // Update is called once per frame
@@ -101,21 +101,21 @@ public class BackButtonHandler : MonoBehaviour
 
                         // opend the task log. go back to dashboard. 
                         Debug.Log("Show Dashboard stable");
-                        panelHanlderInstance.panel_01.GetComponent<Panel>().closeButton.onClick.Invoke();
+                        panelHandler.panel_01.GetComponent<Panel>().closeButton.onClick.Invoke();
                         
                         break;
                     case PopUpStates.IMAGESUI:
                         Debug.Log("Show Settings");
-                        panelHanlderInstance.panel_02.GetComponent<Panel>().closeButton.onClick.Invoke();
+                        panelHandler.panel_02.GetComponent<Panel>().closeButton.onClick.Invoke();
                         break;
 
                     case PopUpStates.INVESTIGATIONREPORT:
                         Debug.Log("Show Dashboard stable");
-                        panelHanlderInstance.panel_03.GetComponent<Panel>().closeButton.onClick.Invoke();
+                        panelHandler.panel_03.GetComponent<Panel>().closeButton.onClick.Invoke();
                         break;
                     case PopUpStates.AVALONTRANSMISSION:
                         Debug.Log("Show Dashboard stable");
-                        panelHanlderInstance.panel_04.GetComponent<Panel>().closeButton.onClick.Invoke();
+                        panelHandler.panel_04.GetComponent<Panel>().closeButton.onClick.Invoke();
                         break;
                     case PopUpStates.IMAGEPREVIEW:
                         Debug.Log("Show Image Preview");
@@ -129,24 +129,24 @@ public class BackButtonHandler : MonoBehaviour
                     case PopUpStates.NONE:
                         // Go to home 
                         Debug.Log("Show Dashboard");
-                        panelHanlderInstance.HomeSteadButton.onClick.Invoke();
+                        panelHandler.HomeSteadButton.onClick.Invoke();
                         break;
                     case PopUpStates.INVESTIGATIONSNAPSHOT:
                         Debug.Log("Show Dashboard stable");
-                        panelHanlderInstance.InvestigationSnapShot.GetComponent<Panel>().closeButton.onClick.Invoke();
+                        panelHandler.InvestigationSnapShot.GetComponent<Panel>().closeButton.onClick.Invoke();
                         break;
                     case PopUpStates.VIDEOUI:
                         Debug.Log("Show Settings");
-                        panelHanlderInstance.VideoPanel.GetComponent<Panel>().closeButton.onClick.Invoke();
+                        panelHandler.VideoPanel.GetComponent<Panel>().closeButton.onClick.Invoke();
                         break;
 
                     case PopUpStates.SETTINGS:
                         Debug.Log("Show Settings");
-                        panelHanlderInstance.SettingPanel.GetComponent<Panel>().closeButton.onClick.Invoke();
+                        panelHandler.SettingPanel.GetComponent<Panel>().closeButton.onClick.Invoke();
                         break;
                     case PopUpStates.RESET:
                         Debug.Log("Show Settings");
-                        panelHanlderInstance.ResetPanel.GetComponent<Panel>().closeButton.onClick.Invoke();
+                        panelHandler.ResetPanel.GetComponent<Panel>().closeButton.onClick.Invoke();
                         break;
                 }
                 break;

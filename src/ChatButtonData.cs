@@ -15,11 +15,11 @@ public class ChatButtonData : MonoBehaviour
 
         if (!corousalSwipe.GetComponent<OverrideCarouselPicker>().isSwiped)
         {
-            GetComponent<HighLight>().StopHighLigh();
+            GetComponent<HighLight>().StopHighLight();
 
             StoryDataHandler.currentChat = id;
             FindObjectOfType<MainMenu>().OpenChat();
-            FindObjectOfType<StoryDataHandler>().AddMesssagesToChat(id, departmentIcon.sprite);
+            FindObjectOfType<StoryDataHandler>().AddMessagesToChat(id, departmentIcon.sprite);
             UIManager.Instance.OnButtonClicked();
             corousalSwipe.GetComponent<OverrideCarouselPicker>().isSwiped = false;
         }

@@ -20,7 +20,7 @@ public class ChatHandler : MonoBehaviour
     public CanvasGroup imageViewer_CG;
     private bool isIncomingFlag = false;
     private Rect screenRect;
-    private UIStates stat;
+    private UIStates previousUIState;
 
     private string imageURL = "https://i.ytimg.com/vi/0968aYSHUXE/maxresdefault.jpg";
     private int tweenId = -1;
@@ -30,7 +30,7 @@ public class ChatHandler : MonoBehaviour
         screenRect = new Rect(0, 0, Screen.width, Screen.height);
     }
 
-    public void ShowInputMesssage(string m)
+    public void ShowInputMessage(string m)
     {
         m = m.Trim();
         if (m.Length > 4 && m.Substring(0, 4) == "img=")
@@ -56,14 +56,14 @@ public class ChatHandler : MonoBehaviour
 
     }
 
-    public void ShowDummyMesssage()
+    public void ShowDummyMessage()
     {
         GameObject temp = GameObject.Instantiate(dummyObject);
         temp.transform.SetParent(chatContainer_GO.transform, false);
         temp.transform.localScale = Vector3.one;
     }
 
-    public void ShowOutputMesssage(string m, bool isHistory)
+    public void ShowOutputMessage(string m, bool isHistory)
     {
         GameObject temp = GameObject.Instantiate(outgoingText_GO);
         temp.transform.SetParent(chatContainer_GO.transform, false);
@@ -88,7 +88,7 @@ public class ChatHandler : MonoBehaviour
 
         string imageURL = Constants.ServerApiPrefix + Constants.Mediaprefix + imgObjectKey;
 
-        NetworkManager.Instace.DownloadImage(imageURL,
+        NetworkManager.Instance.DownloadImage(imageURL,
             (byte[] fileData, string imgName) =>
             {
                 if (temp != null)
@@ -101,7 +101,7 @@ public class ChatHandler : MonoBehaviour
                     Sprite sprite = Sprite.Create(myTexture, new Rect(0, 0, myTexture.width, myTexture.height), new Vector2(0.5f, 0.5f));
                     temp.GetComponentInChildren<ImageInfo>().SetIncomingImage(sprite);
 
-                    temp.GetComponent<Button>().onClick.AddListener(() => { OpenImageVeiwer(sprite); });
+                    temp.GetComponent<Button>().onClick.AddListener(() => { OpenImageViewer(sprite); });
                 }
             }
             );
@@ -206,7 +206,7 @@ public class ChatHandler : MonoBehaviour
             {
                 go.GetComponentInChildren<ImageInfo>().SetIncomingImage(sprite);
 
-                go.GetComponent<Button>().onClick.AddListener(() => { OpenImageVeiwer(sprite); });
+                go.GetComponent<Button>().onClick.AddListener(() => { OpenImageViewer(sprite); });
 
                 if (sprite.rect.height < sprite.rect.width)
                 {
@@ -225,7 +225,7 @@ public class ChatHandler : MonoBehaviour
         }
     }
 
-    void OpenImageVeiwer(Sprite s)
+    void OpenImageViewer(Sprite s)
     {
         chat_CG.alpha = 1;
         chat_CG.interactable = false;
@@ -236,7 +236,7 @@ public class ChatHandler : MonoBehaviour
         imageViewer_CG.blocksRaycasts = true;
 
         imageViewer_CG.GetComponentInChildren<ImageInfo>().SetIncomingImage(s);
-        stat = BackButtonHandler._instance.previousUIState;
+        previousUIState = BackButtonHandler._instance.previousUIState;
         BackButtonHandler._instance.CurrentUIState = UIStates.CHATIMAGEPREVIEW;
 
 
@@ -253,7 +253,7 @@ public class ChatHandler : MonoBehaviour
         chat_CG.interactable = true;
         chat_CG.blocksRaycasts = true;
         BackButtonHandler._instance.CurrentUIState = UIStates.CHATUI;
-        BackButtonHandler._instance.previousUIState = stat;
+        BackButtonHandler._instance.previousUIState = previousUIState;
     }
 
     public IEnumerator SendScrollbarToBottom_CO(float waitTime, GameObject messageBox)
@@ -295,11 +295,11 @@ public class ChatHandler : MonoBehaviour
 
     public void OnScrollValueChanged()
     {
-        float temp = chatContainer_GO.GetComponent<RectTransform>().anchoredPosition.y;
+        float scrollPosition = chatContainer_GO.GetComponent<RectTransform>().anchoredPosition.y;
         float height = chatContainer_GO.GetComponent<RectTransform>().rect.height;
         float deadHeight = height - 2600;
 
-        if (temp > deadHeight)
+        if (scrollPosition > deadHeight)
         {
             EnableDisableNewMessageButton(false);
         }

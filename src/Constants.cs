@@ -22,7 +22,7 @@ public class Constants
     public const string RateURL = "";
     public const string SupportMail = "";
 
-    public const string NoTrasmission = "No Transmissions Available.";
+    public const string NoTransmission = "No Transmissions Available.";
     public const string UnreadTransmission = "Unread Transmissions Available.";
 
     public const string InvestigationTool = "/investigation_tool";

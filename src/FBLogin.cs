@@ -22,7 +22,7 @@ public class FBLogin : MonoBehaviour {
 		
 	}
 
-	void CheckIfLoggenIn() {
+	void CheckIfLoggedIn() {
 		if ( FB.IsLoggedIn ) {
 
 		} else {

@@ -10,17 +10,17 @@ public class HighLight : MonoBehaviour {
 	public Color DefaultColor;
 	public Color NotificationColor;
 
-	bool isHighigt  = false;
+	bool isHighlighting  = false;
 	float highLightTime = 0.2f;
 
 	/// <summary>
-	/// Blinks between the default and notification images every 0.2 s until StopHighLigh clears the
+	/// Blinks between the default and notification images every 0.2 s until StopHighLight clears the
 	/// flag, so one cycle lasts 0.4 s.
 	/// </summary>
 	IEnumerator StartHighLighting( ) {
-		isHighigt = true;
+		isHighlighting = true;
 
-		while ( isHighigt ) {
+		while ( isHighlighting ) {
 			DefaultImage.enabled = false;
 
 			NotificationImage.color = UIManager.Instance.NotificationColor;
@@ -51,19 +51,19 @@ public class HighLight : MonoBehaviour {
 	This scripts is attached to button
 
 	for STOP
-		StopHighLigh();
+		StopHighLight();
 
 	for START
 		StartHighLight();
 	*/
-	public void StopHighLigh() {
-		isHighigt = false;
+	public void StopHighLight() {
+		isHighlighting = false;
 	}
 
 	public void StartHighLight() {
 		// The flag stops a second blink coroutine from starting while one is running. Both blink
-		// loops share this flag, so StopHighLigh ends either one.
-		if( !isHighigt ) {
+		// loops share this flag, so StopHighLight ends either one.
+		if( !isHighlighting ) {
 			StartCoroutine (StartHighLighting ());
 		}
 	}
@@ -81,8 +81,8 @@ public class HighLight : MonoBehaviour {
 	IEnumerator StartColorHighLight_CO() {
 		// Uses the same flag as the image blink, so StartHighLight is ignored while this color
 		// blink runs.
-		isHighigt = true;
-		while ( isHighigt ) {
+		isHighlighting = true;
+		while ( isHighlighting ) {
 			DefaultImage.color = UIManager.Instance.NotificationColor;
 			yield return new WaitForSeconds ( highLightTime );
 			DefaultImage.color = DefaultColor;

@@ -37,7 +37,7 @@ public class ImagePanelHandler : MonoBehaviour {
 		Closed,
 		Open
 	}
-	private VisibilityStat currentVisbility;
+	private VisibilityStat currentVisibility;
 	
 	
 	void Start() {
@@ -85,8 +85,8 @@ public class ImagePanelHandler : MonoBehaviour {
 				OnNewImageArrived( i, lockImageList[i] );
 				// When the panel is open the new image counts as seen at once; otherwise the
 				// button blinks until OnPanelClicked.
-				if ( currentVisbility == VisibilityStat.Open ) {
-					highLight.StopHighLigh();
+				if ( currentVisibility == VisibilityStat.Open ) {
+					highLight.StopHighLight();
 					panelStat = PanelStat.AllDone;
 				} else {
 					highLight.StartHighLight();
@@ -131,15 +131,15 @@ public class ImagePanelHandler : MonoBehaviour {
 	
 	public void OnPanelClicked() {
 		BigScrollImage.raycastTarget = true;
-		currentVisbility = VisibilityStat.Open;
+		currentVisibility = VisibilityStat.Open;
 		if( panelStat == PanelStat.NewImage ) {
-			highLight.StopHighLigh();
+			highLight.StopHighLight();
 			panelStat = PanelStat.AllDone;
 		}
 	}
 
 	public void OnClosed() {
 		BigScrollImage.raycastTarget = false;
-		currentVisbility = VisibilityStat.Closed;
+		currentVisibility = VisibilityStat.Closed;
 	}
 }

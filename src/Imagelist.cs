@@ -45,7 +45,7 @@ public class Imagelist : MonoBehaviour {
 			// Strips the "img=" prefix from the description to get the media path.
 			string url = msg.Replace( "img=", string.Empty ); 
 			url = "http://media.example:8081/passenger/v1/api/media/" + url;
-			NetworkManager.Instace.DownloadImage(url, ( byte[] fileData, string imgname ) => {
+			NetworkManager.Instance.DownloadImage(url, ( byte[] fileData, string imgname ) => {
 				isLoading = false;
 				HideLoadingIndicator();
 				isUnlock = true;

@@ -67,9 +67,9 @@ public class MainMenu : MonoBehaviour {
 		// Either saved Facebook or server ID skips the button and re-authenticates directly; only
 		// first launch slides in the Facebook button.
 		if(PlayerPrefs.HasKey ("FBUserID")) {
-			NetworkManager.Instace.InitAuthentication();
+			NetworkManager.Instance.InitAuthentication();
 		}else if(PlayerPrefs.HasKey ("ServerUserID")) {
-			NetworkManager.Instace.InitAuthentication();
+			NetworkManager.Instance.InitAuthentication();
 		}else {
 			LeanTween.moveY(fbButton_GO.gameObject, 60f, 2f).setEase(LeanTweenType.easeOutQuad);
 		}

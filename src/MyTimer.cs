@@ -9,7 +9,7 @@ using UnityEngine.UI;
 /// </summary>
 public class MyTimer : MonoBehaviour
 {
-    private const float mdistancemultiplierFactor = 1.5f;
+    private const float distanceMultiplierFactor = 1.5f;
     private const float TransmissionFactor = 2;
 
     public Text startTimeText01;
@@ -33,7 +33,7 @@ public class MyTimer : MonoBehaviour
     ulong currentTime;
     ulong timeStamp;
     ulong firstLaunchTicks;
-    DateTime curerenttime;
+    DateTime currentDateTime;
 
     void Start()
     {
@@ -73,25 +73,25 @@ public class MyTimer : MonoBehaviour
     {
         // The clock moves forward by exactly 1 s per tick and never re-reads the device time. If
         // FetchTime has not finished yet, this counts up from DateTime.MinValue.
-        curerenttime = curerenttime.AddSeconds(1);
+        currentDateTime = currentDateTime.AddSeconds(1);
 
         // The result is negative if the start date lies after the fetched time.
-        TimeSpan t = curerenttime.Subtract(start);
-        elapsedTimeText02.text = (elapsedTimeText01.text = getFormattedTime(t));
+        TimeSpan t = currentDateTime.Subtract(start);
+        elapsedTimeText02.text = (elapsedTimeText01.text = GetFormattedTime(t));
 
         // Begins at 30 and grows 0.125 per hour: after 24 h, 30 + 24·1.5/12 = 33.00.
-        float distance = (30 + ((float)t.TotalHours * mdistancemultiplierFactor) / 12);
+        float distance = (30 + ((float)t.TotalHours * distanceMultiplierFactor) / 12);
         avalonDistanceText02.text = (avalonDistanceText01.text = distance.ToString("00.00") + " Light years");
 
         // Begins at 60 and grows 1/6 per hour: after 24 h, 60 + 24·2/12 = 64.00.
-        float distance1 = (60 + ((float)t.TotalHours * TransmissionFactor) / 12);
-        requiredTransmissionText02.text = (requiredTransmissionText01.text = distance1.ToString("00.00") + " Light years");
+        float requiredTransmission = (60 + ((float)t.TotalHours * TransmissionFactor) / 12);
+        requiredTransmissionText02.text = (requiredTransmissionText01.text = requiredTransmission.ToString("00.00") + " Light years");
     }
 
-    string getFormattedTime(TimeSpan _time)
+    string GetFormattedTime(TimeSpan time)
     {
         // Hours are total hours, not the hours part, so 1 day 2 h 3 m 4 s shows as 26:03:04.
-        return ((long)_time.TotalHours).ToString("00") + ":" + _time.Minutes.ToString("00") + ":" + _time.Seconds.ToString("00");
+        return ((long)time.TotalHours).ToString("00") + ":" + time.Minutes.ToString("00") + ":" + time.Seconds.ToString("00");
     }
 
     #region Get Correct Time From Internet
@@ -111,15 +111,15 @@ public class MyTimer : MonoBehaviour
         if (www.error == null)
         {
             // A reply that is not a date falls back to the device time, as a transport error does.
-            if (!DateTime.TryParse(www.text, out curerenttime))
+            if (!DateTime.TryParse(www.text, out currentDateTime))
             {
-                curerenttime = System.DateTime.Now;
+                currentDateTime = System.DateTime.Now;
             }
         }
         else
         {
             // If the request fails, local device time is used instead.
-            curerenttime = System.DateTime.Now;
+            currentDateTime = System.DateTime.Now;
             Debug.Log("WWW Error: " + www.error);
         }
     }

@@ -48,7 +48,7 @@ public class NetworkChatTest : MonoBehaviour
         outgoingQ.Enqueue(rs);
     }
 
-    public void SendAcknoledge(string table, int id)
+    public void SendAcknowledge(string table, int id)
     {
         Network.Response.Response rs = new Network.Response.Response();
         rs.acknowledge = new Network.Response.Acknowledge();
@@ -74,7 +74,7 @@ public class NetworkChatTest : MonoBehaviour
         outgoingQ.Enqueue(rs);
     }
 
-    public void pingCoroutine() {
+    public void PingLoop() {
         int tries = 0;
         while(true) {
             if(!socket.Ping()) {
@@ -114,7 +114,7 @@ public class NetworkChatTest : MonoBehaviour
                 ProcessMessage(incoming);
             }
             if(!isConnected) {
-                NetworkManager.Instace.OnDownLoadFail();
+                NetworkManager.Instance.OnDownLoadFail();
                 break;
             }
             yield return new WaitForSeconds(0.2f);
@@ -143,7 +143,7 @@ public class NetworkChatTest : MonoBehaviour
 
                     if (StoryDataHandler.currentChat == msg.node.story_id)
                     { 
-                        handler.ShowInputMesssage(msg.node.text);
+                        handler.ShowInputMessage(msg.node.text);
                     }
                     else if (StoryDataHandler.currentChat != msg.node.story_id)
                     {
@@ -167,7 +167,7 @@ public class NetworkChatTest : MonoBehaviour
                 } else if(msg.node.decision.Count > 0) {
                     storyDataHandler.AddMessageToChatList(msg.node.story_id, msg.node);
                     if(StoryDataHandler.currentChat == msg.node.story_id) {
-                        handler.ShowDummyMesssage();
+                        handler.ShowDummyMessage();
                         storyDataHandler.ShowDecisionButtons(msg.node);
                     } else {
                         storyDataHandler.chatStoryButtons[msg.node.story_id].GetComponentInChildren<HighLight>().StartColorHighLight();
@@ -224,7 +224,7 @@ public class NetworkChatTest : MonoBehaviour
         socket.OnOpen += (sender, e) => { 
             isConnected = true;
 
-            pingThread = new Thread(pingCoroutine);
+            pingThread = new Thread(PingLoop);
             pingThread.Priority = System.Threading.ThreadPriority.Highest;
             pingThread.Start();
 
@@ -256,7 +256,7 @@ public class NetworkChatTest : MonoBehaviour
 
 	public void AnimateChat()
 	{
-		NetworkManager.Instace.AnimateChat ();
+		NetworkManager.Instance.AnimateChat ();
 	}
 
     void Start()

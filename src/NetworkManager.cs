@@ -10,7 +10,7 @@ using System.IO;
 
 public class NetworkManager : MonoBehaviour
 {
-    public static NetworkManager Instace;
+    public static NetworkManager Instance;
     public AvalonTransmissionHandler avalonTransmissionHandler;
     public InvestigationToolHandler investigationToolHandler;
     public TaskLogHandler taskLogHandler;
@@ -30,21 +30,21 @@ public class NetworkManager : MonoBehaviour
     private bool isDownloadTaskLogComplete;
     private bool isStoryDataComplete;
     private bool isDownloadHistoryComplete;
-    private bool isDownLoadMovieImageComplete;
+    private bool isDownloadMediaComplete;
     private bool isInvestigationToolComplete;
 
     public TextManager textManager;
     bool isNewChatArrived;
-    TaskLogResult MyTaskResult;
+    TaskLogResult taskLogResult;
     Authentication currentAuth;
 
     public bool isGameStarted = false;
 
     void Awake()
     {
-        if(Instace == null)
+        if(Instance == null)
         {
-            Instace = this;
+            Instance = this;
         }
         else
         {
@@ -103,7 +103,7 @@ public class NetworkManager : MonoBehaviour
                         }
 
                     }));
-                    StartCoroutine(DownLoadInvestigationTool((isComplete) =>
+                    StartCoroutine(DownloadInvestigationTool((isComplete) =>
                     {
                         if (isComplete)
                         {
@@ -145,7 +145,7 @@ public class NetworkManager : MonoBehaviour
                     {
                         if (isComplete)
                         {
-                            isDownLoadMovieImageComplete = true;
+                            isDownloadMediaComplete = true;
                             OnDownLoadComplete();
                         }
                         else
@@ -169,7 +169,7 @@ public class NetworkManager : MonoBehaviour
     {
         if (isDownLoadTransmissionComplete && isDownloadTaskLogComplete && 
             isStoryDataComplete && isDownloadHistoryComplete && isInvestigationToolComplete
-            && isDownLoadMovieImageComplete)
+            && isDownloadMediaComplete)
         {
             StartCoroutine(LoadGame());
         }
@@ -191,7 +191,7 @@ public class NetworkManager : MonoBehaviour
         yield return new WaitForSeconds(1f);
         mainMenu.ShowMainMenu();
         isGameStarted = true;
-        settingHandler.SetFacebookVisbibility();
+        settingHandler.SetFacebookVisibility();
     }
 
     public IEnumerator LoadHistory()
@@ -231,9 +231,9 @@ public class NetworkManager : MonoBehaviour
                 {
                     if(currentAuth.data.TaskLog[i] != null)
                     {
-                        for (int j = 0; j < MyTaskResult.data.Count; j++)
+                        for (int j = 0; j < taskLogResult.data.Count; j++)
                         {
-                            if(i == MyTaskResult.data[j].id)
+                            if(i == taskLogResult.data[j].id)
                             {
                                 unlockList.Add(j + 1);
                                 unlockIdList.Add(i);
@@ -429,9 +429,9 @@ public class NetworkManager : MonoBehaviour
     #endregion
 
     #region Chat
-    public void SendAcknoledge(string table, int id)
+    public void SendAcknowledge(string table, int id)
     {
-        networkChatTest.SendAcknoledge(table, id);
+        networkChatTest.SendAcknowledge(table, id);
     }
     #endregion
 
@@ -600,8 +600,7 @@ public class NetworkManager : MonoBehaviour
         else
         {
             string response = www.downloadHandler.text;
-            MyTaskResult = JsonReader.Deserialize<TaskLogResult>(response);
-            TaskLogResult taskLogResult = JsonReader.Deserialize<TaskLogResult>(response);
+            taskLogResult = JsonReader.Deserialize<TaskLogResult>(response);
             taskLogHandler.AddTaskLog(taskLogResult.data);
 
             OnComplete.Invoke(true);
@@ -625,7 +624,7 @@ public class NetworkManager : MonoBehaviour
         public List<InvestigationTool> data { get; set; }
     }
 
-    IEnumerator DownLoadInvestigationTool(Action<bool> OnComplete)
+    IEnumerator DownloadInvestigationTool(Action<bool> OnComplete)
     {
         string url = "http://game-server.example:8081/passenger/v1/api/game_tables/investigation_tool";
         UnityWebRequest www = UnityWebRequest.Get(url);

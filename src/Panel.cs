@@ -42,7 +42,7 @@ public class Panel : MonoBehaviour
 
         // The title text animates only after the open animation has run, and the handle is kept so
         // Close can stop it if the panel closes first.
-        coroutine = showtext(openAnimDuration);
+        coroutine = ShowTitleText(openAnimDuration);
         StartCoroutine(coroutine);
 
         panelAnimator.SetBool(MainMenu.PanelAnimation.Open.ToString(), true);
@@ -58,10 +58,10 @@ public class Panel : MonoBehaviour
         StartCoroutine(SetButtonInteractable(GetComponent<Button>(), 0.0f, false));
         EnableDisableGameObject(closeButton.gameObject, closeButtonOnTime, true);
     }
-    IEnumerator showtext(float wait)
+    IEnumerator ShowTitleText(float wait)
     {
         yield return new WaitForSeconds(wait);
-        TitleText.GetComponent<AnimateText>().ShowTextonenable();
+        TitleText.GetComponent<AnimateText>().ShowTextOnEnable();
     }
 
     /// <summary>

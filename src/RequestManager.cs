@@ -39,7 +39,7 @@ public class RequestManager : MonoBehaviour {
 		currentQueueId = -1;
 		requestCounter = maxRequestCount;
 		queueList = new Dictionary <int, Queue <Request>>();
-		StartCoroutine(RequestExecuter());
+		StartCoroutine(RequestExecutor());
 	}
 	
 	public void AddRequest( System.Action onRequestGranted ) {
@@ -54,7 +54,7 @@ public class RequestManager : MonoBehaviour {
 		queueList[currentQueueId].Enqueue(request);
 	}
 	
-	IEnumerator RequestExecuter() {
+	IEnumerator RequestExecutor() {
 		while (true) {
 			// Only the current queue is served, and nothing runs until isExecute is set.
 			if( !queueList.ContainsKey( currentQueueId ) || queueList[currentQueueId].Count == 0 || !isExecute ) {
@@ -111,7 +111,7 @@ public class RequestManager : MonoBehaviour {
 		}
 	}
 	
-	public bool HasRequesetPending(int queueId) {
+	public bool HasRequestPending(int queueId) {
 		if (!queueList.ContainsKey(queueId) || queueList[queueId].Count == 0) {
 			return false;
 		}

@@ -16,8 +16,8 @@ public class SettingHandler : MonoBehaviour
     string ON = "ON";
     string Off = "Off";
 
-    string LogIn = "LoggedIn";
-    string LogedOf = "LoggedOff";
+    string LoggedIn = "LoggedIn";
+    string LoggedOff = "LoggedOff";
 
     public ParticleSystem starField_PS;
     public MainMenu mainMenu;
@@ -51,16 +51,16 @@ public class SettingHandler : MonoBehaviour
 
     }
 
-    public void SetFacebookVisbibility()
+    public void SetFacebookVisibility()
     {
         if (!PlayerPrefs.HasKey("FBUserID"))
         {
-            FBLoginStatSmallText.text = LogedOf;
+            FBLoginStatSmallText.text = LoggedOff;
             FBLoginPanel.SetActive(true);
         }
         else
         {
-            FBLoginStatSmallText.text = LogIn;
+            FBLoginStatSmallText.text = LoggedIn;
             FBLoginPanel.SetActive(false);
         }
 
@@ -73,7 +73,7 @@ public class SettingHandler : MonoBehaviour
             musiStat.text = ON;
             SoundManager.Instance.EnableMusic();
 
-            if(NetworkManager.Instace.isGameStarted)
+            if(NetworkManager.Instance.isGameStarted)
             {
                 Dictionary<string, string> Music_ON_Event = new Dictionary<string, string>()
                 {
@@ -86,7 +86,7 @@ public class SettingHandler : MonoBehaviour
         {
             musiStat.text = Off;
             SoundManager.Instance.DisableMusic();
-            if(NetworkManager.Instace.isGameStarted)
+            if(NetworkManager.Instance.isGameStarted)
             {
                 Dictionary<string, string> Music_OFF_Event = new Dictionary<string, string>()
                 {
@@ -104,13 +104,13 @@ public class SettingHandler : MonoBehaviour
             SFXStat.text = ON;
             SoundManager.Instance.EnableSFX();
 
-            if(NetworkManager.Instace.isGameStarted)
+            if(NetworkManager.Instance.isGameStarted)
             {
-                Dictionary<string, string> Music_OFF_Event = new Dictionary<string, string>()
+                Dictionary<string, string> SFX_ON_Event = new Dictionary<string, string>()
                 {
                     {"ACTION","ON"}
                 };
-                FlurryAdapter.Instance.LogEventWithParams("SFX ON", Music_OFF_Event);
+                FlurryAdapter.Instance.LogEventWithParams("SFX ON", SFX_ON_Event);
             }
         }
         else
@@ -118,13 +118,13 @@ public class SettingHandler : MonoBehaviour
             SFXStat.text = Off;
             SoundManager.Instance.DisableSFX();
 
-            if(NetworkManager.Instace.isGameStarted)
+            if(NetworkManager.Instance.isGameStarted)
             {
-                Dictionary<string, string> Music_OFF_Event = new Dictionary<string, string>()
+                Dictionary<string, string> SFX_OFF_Event = new Dictionary<string, string>()
                 {
                     {"ACTION","OFF"}
                 };
-                FlurryAdapter.Instance.LogEventWithParams("SFX OFF", Music_OFF_Event);
+                FlurryAdapter.Instance.LogEventWithParams("SFX OFF", SFX_OFF_Event);
             }
         }
     }
@@ -135,8 +135,8 @@ public class SettingHandler : MonoBehaviour
         {
             if (success)
             {
-                NetworkManager.Instace.LinkToFacebook();
-                SetFacebookVisbibility();
+                NetworkManager.Instance.LinkToFacebook();
+                SetFacebookVisibility();
             }
             else
             {

@@ -102,7 +102,7 @@ public class StoryDataHandler : MonoBehaviour
         storyDict[story_id].Add(node);
     }
 
-    public void AddMesssagesToChat(int id, Sprite s)
+    public void AddMessagesToChat(int id, Sprite s)
     {
         button1.SetActive(false);
         button2.SetActive(false);
@@ -149,7 +149,7 @@ public class StoryDataHandler : MonoBehaviour
                 if (storyDict[id][i].story_id == -1)
                 {
                     int outputIndex = storyDict[id][i].node_id;
-                    chatHandler.ShowOutputMesssage(storyDict[id][i].decision[outputIndex].display_text, true);
+                    chatHandler.ShowOutputMessage(storyDict[id][i].decision[outputIndex].display_text, true);
                 }
                 else
                 {
@@ -245,7 +245,7 @@ public class StoryDataHandler : MonoBehaviour
         storyDict[StoryDataHandler.currentChat][count - 1].story_id = -1;
         storyDict[StoryDataHandler.currentChat][count - 1].node_id = 0;
 
-        chatHandler.ShowOutputMesssage(displayText01, false);
+        chatHandler.ShowOutputMessage(displayText01, false);
 
         optionsAnimator.SetBool("In", false);
         EnableDisableButton(false);
@@ -264,7 +264,7 @@ public class StoryDataHandler : MonoBehaviour
         storyDict[StoryDataHandler.currentChat][count - 1].story_id = -1;
         storyDict[StoryDataHandler.currentChat][count - 1].node_id = 1;
 
-        chatHandler.ShowOutputMesssage(displayText02, false);
+        chatHandler.ShowOutputMessage(displayText02, false);
 
         optionsAnimator.SetBool("In", false);
         EnableDisableButton(false);
@@ -310,7 +310,7 @@ public class StoryDataHandler : MonoBehaviour
 
     public void ResetProgress()
     {
-        NetworkManager.Instace.isFromReset = true;
+        NetworkManager.Instance.isFromReset = true;
 
         // All PlayerPrefs are erased, login tokens included, before the reset request is sent.
         PlayerPrefs.DeleteAll();

@@ -21,7 +21,7 @@ public class TaskLogHandler : MonoBehaviour
         Closed,
         Open
     }
-    private VisibilityStat currentVisbility;
+    private VisibilityStat currentVisibility;
     public Transform container;
     public GameObject taskLogPrefab;
     public GameObject smallLogPrefab;
@@ -46,19 +46,19 @@ public class TaskLogHandler : MonoBehaviour
         readTaskLogList = new List<Network.Request.Unlock>();
         unreadTaskLogList = new List<Network.Request.Unlock>();
         taskLogList = new List<Network.Request.Unlock>();
-        SetAleartMessage("No Transmissions Available.");
+        SetAlertMessage("No Transmissions Available.");
     }
 
-    public void SetAleartMessage(string msg)
+    public void SetAlertMessage(string msg)
     {
     }
 
     public void Notify(Unlock unlock)
     {
-        OnNewtaskLogArrived(unlock.id);
+        OnNewTaskLogArrived(unlock.id);
     }
 
-    bool IsDuplicateTransmission(int id)
+    bool IsDuplicateTaskLog(int id)
     {
         for (int a = 0; a < readTaskLogList.Count; a++)
         {
@@ -75,7 +75,7 @@ public class TaskLogHandler : MonoBehaviour
     /// Marks the matching task done, or creates it as done when it has no row yet, then shows the
     /// next task.
     /// </summary>
-    private void OnNewtaskLogArrived(int index)
+    private void OnNewTaskLogArrived(int index)
     {
        
         panelStat = PanelStat.NewTaskLog;
@@ -131,9 +131,9 @@ public class TaskLogHandler : MonoBehaviour
             CreateNewTask(nextIndex);
         }
       
-        if (currentVisbility == VisibilityStat.Open)
+        if (currentVisibility == VisibilityStat.Open)
         {
-            OnTrasmissionReadComplete();
+            OnTaskLogReadComplete();
         }
         else
         {
@@ -221,18 +221,18 @@ public class TaskLogHandler : MonoBehaviour
     /// </summary>
     public void OnClosed()
     {
-        currentVisbility = VisibilityStat.Closed;
+        currentVisibility = VisibilityStat.Closed;
 
         if (panelStat == PanelStat.NewTaskLog)
         {
-            OnTrasmissionReadComplete();
+            OnTaskLogReadComplete();
         }
         
     }
 
-    private void OnTrasmissionReadComplete()
+    private void OnTaskLogReadComplete()
     {
-        highLight.StopHighLigh();
+        highLight.StopHighLight();
         panelStat = PanelStat.AllDone;
 
        
@@ -243,11 +243,11 @@ public class TaskLogHandler : MonoBehaviour
     {
        
 
-        currentVisbility = VisibilityStat.Open;
+        currentVisibility = VisibilityStat.Open;
 
         if (panelStat == PanelStat.NewTaskLog)
         {
-            highLight.StopHighLigh();
+            highLight.StopHighLight();
         }
 
        
@@ -263,7 +263,7 @@ public class TaskLogHandler : MonoBehaviour
             if (taskLogList[a].id.CompareTo(id) == 0)
             {
                 unreadTaskLogList.Add(taskLogList[a]);
-                OnNewtaskLogArrived(id);
+                OnNewTaskLogArrived(id);
                 break;
             }
         }
@@ -296,7 +296,7 @@ public class TaskLogHandler : MonoBehaviour
     }
 
     /// <summary>
-    /// Unlike OnNewtaskLogArrived, this marks every matching row and adds no next task.
+    /// Unlike OnNewTaskLogArrived, this marks every matching row and adds no next task.
     /// </summary>
     public void CompleteFillTask(int id)
     {

@@ -41,7 +41,7 @@ public class TestScripts : MonoBehaviour
 
         if (FB.IsLoggedIn)
         {
-            SomeProccessOnLogin();
+            OnLoggedIn();
         }
         else
         {
@@ -49,7 +49,7 @@ public class TestScripts : MonoBehaviour
         }
     }
 
-    void SomeProccessOnLogin()
+    void OnLoggedIn()
     {
         loader.gameObject.SetActive(false);
         Debug.Log("Logged in successfully");

@@ -169,7 +169,7 @@ public class TextManager : MonoBehaviour {
         labelsDictionary.Add("SupportMail","appsupport@studio.example");
     }
 
-    public void SaveControlKeybinds()
+    public void SaveLabels()
     {
         foreach (var key in labelsDictionary.Keys)
         {

@@ -61,7 +61,7 @@ public class UIManager : MonoBehaviour
     public void OnSkipLoginButtonClicked()
     {
         mainMenu.DisableFBButtons();
-        NetworkManager.Instace.InitAuthentication();
+        NetworkManager.Instance.InitAuthentication();
         FlurryAdapter.Instance.LogEvent("facebook_skip");
     }
 
@@ -104,7 +104,7 @@ public class UIManager : MonoBehaviour
     public void OnToggleButtonClicked()
     {
         // The toggle sound plays only once the game has started.
-        if (NetworkManager.Instace.isGameStarted)
+        if (NetworkManager.Instance.isGameStarted)
             SoundManager.Instance.PlaySFX(SoundManager.Clip.ToggleButton);
     }
 

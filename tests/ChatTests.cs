@@ -74,8 +74,8 @@ public class ChatTests : GameTest
         Assert.Equal(0f, Find<CanvasGroup>("ImageViewer").alpha);
         Assert.Equal(UIStates.CHATUI, State.CurrentUIState);
 
-        FindObject<ChatHandler>().ShowInputMesssage("rate=tell us");
-        FindObject<ChatHandler>().ShowInputMesssage("email=write to us");
+        FindObject<ChatHandler>().ShowInputMessage("rate=tell us");
+        FindObject<ChatHandler>().ShowInputMessage("email=write to us");
         Assert.Contains("[url] " + TextManager.iOSRateURL, Printed);
         Assert.Contains("[url] " + TextManager.supportMail, Printed);
     }

@@ -113,7 +113,7 @@ public class StartTests : GameTest
 
         // A time reply that is not a date, before any time was fetched: the device time is used.
         var timer = FindObject<MyTimer>();
-        typeof(MyTimer).GetField("curerenttime", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(timer, default(DateTime));
+        typeof(MyTimer).GetField("currentDateTime", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(timer, default(DateTime));
         var reply = new WWW("http://game-server.example:8081/passenger/v1/api/media/cryo_bay.png");
         timer.StartCoroutine((IEnumerator)typeof(MyTimer).GetMethod("WaitForRequest", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(timer, new object[] { reply }));
         WaitFor(() => reply.isDone);
