@@ -145,7 +145,7 @@ public class ChatHandler : MonoBehaviour
 
     public IEnumerator DownloadImage_CO(GameObject go, string url)
     {
-        string uniqueFileName = url.GetHashCode().ToString() + Path.GetExtension(url);
+        string uniqueFileName = url.GetHashCode() + Path.GetExtension(url);
         string imageFilePath = Path.Combine(Application.persistentDataPath, uniqueFileName);
         Texture2D myTexture = null;
         byte[] fileData = null;
@@ -165,7 +165,7 @@ public class ChatHandler : MonoBehaviour
             wwwRequest.SetRequestHeader("x-access-token", PlayerPrefs.GetString("ServerAccessToken"));
             wwwRequest.redirectLimit = 2;
 
-            yield return (wwwRequest.Send());
+            yield return wwwRequest.Send();
             if (wwwRequest.isError)
             {
                 Debug.Log(wwwRequest.error);

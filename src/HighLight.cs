@@ -96,12 +96,11 @@ public class HighLight : MonoBehaviour {
 	IEnumerator StartColorHighLightProcess_CO() {
 		CanvasGroup canvas = transform.parent.GetComponent<CanvasGroup>();
 		// Blinking waits until the parent CanvasGroup becomes interactable.
-		yield return new WaitUntil (() => { bool a = true; return canvas.interactable == a; });
+		yield return new WaitUntil (() => canvas.interactable);
 		StartCoroutine (StartColorHighLight_CO ());
 	}
 
 	public void StartColorHighLight() {
-		int a = CarouselPicker.Instance.objectList.Count;
 		// The index comes from the grandparent's sibling position, so this button must sit two
 		// levels below a carousel item.
 		CarouselPicker.Instance.rotationIndex = transform.parent.parent.GetSiblingIndex ();

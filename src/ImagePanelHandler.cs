@@ -120,7 +120,7 @@ public class ImagePanelHandler : MonoBehaviour {
 	public void UpdateImageList( int index ) {
 		for(int i=0; i<lockImageList.Count; i++ ) {
 			// Unlike Notify, this path changes neither panelStat nor the highlight.
-			if( lockImageList[i].id.CompareTo( (int)index ) == 0 ) {
+			if( lockImageList[i].id.CompareTo( index ) == 0 ) {
 				unlockImageList.Add( lockImageList[i] );
 				OnNewImageArrived( i, lockImageList[i] );
 				break;

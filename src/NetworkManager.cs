@@ -376,13 +376,12 @@ public class NetworkManager : MonoBehaviour
         else
         {
             string response = www.downloadHandler.text;
-            Authentication auth = JsonReader.Deserialize<Authentication>(response);
             currentAuth = JsonReader.Deserialize<Authentication>(response);
-            if (auth.success)
+            if (currentAuth.success)
             {
-                PlayerPrefs.SetString("ServerUserID", auth.data._id);
-                PlayerPrefs.SetString("ServerAccessToken", auth.access_token);
-                myTimer.SetTimer(auth.data.createdAt);
+                PlayerPrefs.SetString("ServerUserID", currentAuth.data._id);
+                PlayerPrefs.SetString("ServerAccessToken", currentAuth.access_token);
+                myTimer.SetTimer(currentAuth.data.createdAt);
                 SendPush();
                 OnAuthResult.Invoke(true);
             }
@@ -435,7 +434,7 @@ public class NetworkManager : MonoBehaviour
     }
     #endregion
 
-    #region Containeds
+    #region Transmissions
     IEnumerator checkInternetConnection(System.Action<bool> action)
     {
         UnityWebRequest www = UnityWebRequest.Get("www.bing.com");
@@ -707,8 +706,7 @@ public class NetworkManager : MonoBehaviour
 
     IEnumerator DownloadHistory(System.Action<bool> OnResult)
     {
-        yield return new WaitUntil(() => isStoryDataComplete == true);
-        WWWForm form = new WWWForm();
+        yield return new WaitUntil(() => isStoryDataComplete);
         string url = "http://game-server.example:8081/passenger/v1/api/chat_history";
         UnityWebRequest www = UnityWebRequest.Post(url, "sd");
         www.SetRequestHeader("x-access-token", PlayerPrefs.GetString("ServerAccessToken"));
@@ -767,8 +765,6 @@ public class NetworkManager : MonoBehaviour
         else
         {
             string response = www.downloadHandler.text;
-            MediaList medias = JsonReader.Deserialize<MediaList>(response);
-
             mediasData = JsonReader.Deserialize<MediaList>(response);
 
             yield return new WaitForEndOfFrame();
@@ -836,8 +832,6 @@ public class NetworkManager : MonoBehaviour
         OnDownloadComplete.Invoke(fileData, originalFileName);
 
         Destroy(myTexture);
-        myTexture = null;
-        fileData = null;
     }
 
     #endregion

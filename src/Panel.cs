@@ -51,7 +51,7 @@ public class Panel : MonoBehaviour
 
         // Input stays off until ShowBigContent, one second later, sets the pop-up state.
         BackButtonHandler._instance.readyForInput = false;
-        Invoke("ShowBigContent", 1.0f);
+        Invoke("ShowBigContent", openAnimDuration);
 
         // The tile's own button is turned off so the open panel cannot be reopened; Close turns it
         // back on after the close animation.

@@ -14,7 +14,7 @@ public class PrefKeys : MonoBehaviour
     public const string serverUserIDKey = "ServerUserID";
     public const string serverAccessTokenKey = "ServerAccessToken";
 
-    #region Refactoring
+    #region Settings
 
     public const string IsBg = "IsBg";
     public const string IsSfx = "IsSFX";

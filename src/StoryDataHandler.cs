@@ -109,7 +109,7 @@ public class StoryDataHandler : MonoBehaviour
 
         // The title comes from currentChat rather than id, so currentChat must be set before this
         // call.
-        departmentNameText.text = (storyList[currentChat - 1].title);
+        departmentNameText.text = storyList[currentChat - 1].title;
         departmentIcon.sprite = s;
 
         int count = storyDict[id].Count;
@@ -183,7 +183,7 @@ public class StoryDataHandler : MonoBehaviour
             string str;
             if (i == 0)
             {
-                str = (node.decision[i].display_text);
+                str = node.decision[i].display_text;
                 str = str.Trim();
 
                 buttonText01 = node.decision[i].button_text;
@@ -194,7 +194,7 @@ public class StoryDataHandler : MonoBehaviour
             }
             else if (i == 1)
             {
-                str = (node.decision[i].display_text);
+                str = node.decision[i].display_text;
                 str = str.Trim();
 
                 buttonText02 = node.decision[i].button_text;

@@ -30,7 +30,7 @@ public class TaskLogHandler : MonoBehaviour
     private List<Network.Request.Unlock> unreadTaskLogList;
     private List<Network.Request.Unlock> readTaskLogList;
     /// <summary>
-    /// Never filled in the shown code.
+    /// Never filled.
     /// </summary>
     private List<int> completedTaskLog;
 

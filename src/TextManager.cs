@@ -114,10 +114,10 @@ public class TextManager : MonoBehaviour {
         if (Screen.width == 1536)
         {
             Debug.Log("yes");
-            FirstTitleText.GetComponent<Text>().fontSize = 42;
-            SecondTitleText.GetComponent<Text>().fontSize = 42;
-            ThirdTitleText.GetComponent<Text>().fontSize = 42;
-            FourthTitleText.GetComponent<Text>().fontSize = 42;
+            FirstTitleText.fontSize = 42;
+            SecondTitleText.fontSize = 42;
+            ThirdTitleText.fontSize = 42;
+            FourthTitleText.fontSize = 42;
 
 
         }

@@ -29,7 +29,6 @@ public class TypeWriterTextEffect : MonoBehaviour{
         {
             for (int j = 0; j < 3; j++)
             {
-                GenerateRandomChar();
                 currentText = fullText.Substring(0, i) + GenerateRandomChar().ToString();
 
                 animatedText.text = currentText;

@@ -81,7 +81,7 @@ public class UIManager : MonoBehaviour
             {
                 LeanTween.scale(lightBoxBtn, Vector3.one * 0.9f, 0.4f).setOnComplete(() =>
                 {
-                    LeanTween.scale(lightBoxBtn, Vector3.one * 1f, 0.2f).setOnComplete(() =>
+                    LeanTween.scale(lightBoxBtn, Vector3.one, 0.2f).setOnComplete(() =>
                     {
                         PlayPlusAnimation();
                     });
@@ -128,7 +128,7 @@ public class UIManager : MonoBehaviour
     {
         // The popup state is reset both before and after the click sound.
         BackButtonHandler._instance.CurrentPopUpStates = PopUpStates.NONE;
-        UIManager.Instance.OnButtonClicked();
+        OnButtonClicked();
         BackButtonHandler._instance.CurrentPopUpStates = PopUpStates.NONE;
         HideExitPopUp();
     }

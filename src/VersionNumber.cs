@@ -6,7 +6,7 @@ public class VersionNumber : MonoBehaviour {
 	// Use this for initialization
 	public Text VersionText;
 	void Start () {
-		VersionText.text = "v" + Application.version.ToString ();
+		VersionText.text = "v" + Application.version;
 	
 	}
 
