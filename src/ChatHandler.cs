@@ -86,7 +86,7 @@ public class ChatHandler : MonoBehaviour
 
         string imgObjectKey = msg.Replace("img=", string.Empty);
 
-        string imageURL = Constants.ServerApiPrefix + Constants.Mediaprefix + imgObjectKey;
+        string imageURL = Constants.ServerApiPrefix + Constants.MediaPrefix + imgObjectKey;
 
         NetworkManager.Instance.DownloadImage(imageURL,
             (byte[] fileData, string imgName) =>

@@ -17,7 +17,7 @@ public class Constants
     public const string AppLabels = "/app_labels";
 
     public const string Media = "/media";
-    public const string Mediaprefix = "/media/";
+    public const string MediaPrefix = "/media/";
 
     public const string RateURL = "";
     public const string SupportMail = "";

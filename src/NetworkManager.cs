@@ -666,7 +666,7 @@ public class NetworkManager : MonoBehaviour
         }));
     }
 
-    IEnumerator SubmitPushToken_CO(string regId, string hardwareId, System.Action<bool> OnAuthResult)
+    IEnumerator SubmitPushToken_CO(string regId, string hardwareId, System.Action<bool> OnResult)
     {
         WWWForm form = new WWWForm();
         form.AddField("RegistrationId", regId);
@@ -684,11 +684,11 @@ public class NetworkManager : MonoBehaviour
         if (www.isError)
         {
             Debug.Log(www.error);
-            OnAuthResult.Invoke(false);
+            OnResult.Invoke(false);
         }
         else
         {
-            OnAuthResult.Invoke(true);
+            OnResult.Invoke(true);
             Debug.Log("Push Success");
         }
     }

@@ -146,9 +146,9 @@ public class SoundManager : MonoBehaviour
         });
     }
 
-    public void PlaySFX(Clip curentClip)
+    public void PlaySFX(Clip currentClip)
     {
-        switch (curentClip)
+        switch (currentClip)
         {
             case Clip.Click:
                 PlaySFX(click);

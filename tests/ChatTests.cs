@@ -65,7 +65,7 @@ public class ChatTests : GameTest
         WaitFor(() => Find<Image>("IncomingImage(Clone)/Frame/Image").sprite != null);
 
         Assert.Equal("cryo_bay.png", Find<Image>("IncomingImage(Clone)/Frame/Image").sprite.texture.name);
-        string url = Constants.ServerApiPrefix + Constants.Mediaprefix + "cryo_bay.png";
+        string url = Constants.ServerApiPrefix + Constants.MediaPrefix + "cryo_bay.png";
         Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, url.GetHashCode() + ".png")));
         Click("IncomingImage(Clone)");
         Assert.Equal(1f, Find<CanvasGroup>("ImageViewer").alpha);
