@@ -14,14 +14,20 @@ public class SceneScriptTests : GameTest
         Assert.True(Find<Renderer>("StarFieldBackground").material.mainTextureOffset.x > 0);
         Assert.Equal(Quaternion.LookRotation(Camera.main.transform.forward), GameObject.Find("StarField").transform.rotation);
 
-        SkipLogin();
+        WaitForLoginChoice();
         var typer = FindObject<MainMenu>().loadingText_GO.GetComponent<TypeWriterTextEffect>();
         var typed = typer.GetComponent<UnityEngine.UI.Text>();
-        // Each step shows the typed part and one random character after it.
-        WaitFor(() => typed.text.Length >= 4 && typer.fullText.StartsWith(typed.text.Substring(0, typed.text.Length - 1)));
-        // At the engine's own pace the typing ends, with the whole text, before the loading does.
-        Player.TimeScale = 1;
-        try { WaitFor(() => typed.text == typer.fullText, 20); }
+        // The typing's 70 waits last at least a frame each, and a frame up to 0.1 s of real time. At half
+        // speed a frame is at most 0.05 s of game time, so the typing (3.9 s from the loading's start, as
+        // written) ends within 7.5 s, before the loading (9 s at least) ends, however slow the frames.
+        Player.TimeScale = 0.5f;
+        try
+        {
+            Click("SkipButton");
+            // Each step shows the typed part and one random character after it.
+            WaitFor(() => typed.text.Length >= 4 && typer.fullText.StartsWith(typed.text.Substring(0, typed.text.Length - 1)));
+            WaitFor(() => typed.text == typer.fullText, 20);
+        }
         finally { Player.TimeScale = 10; }
         var sound = SoundManager.Instance;
         SceneManager.LoadScene(0);

@@ -1,7 +1,9 @@
 // Stand-in for the engine's web requests (UnityEngine.Networking.UnityWebRequest with its download
 // handlers, AsyncOperation, WWWForm and WWW): real HTTP on a background thread (HttpWebRequest, no
-// proxy, 10 s timeouts). As in engine 5.x, isError means a transport failure only: an HTTP 404 or 500
-// is a finished request with that responseCode. A URL without a scheme gets "http://".
+// proxy, 10 s timeouts, a new connection for each request: the server stand-in closes a kept-alive one
+// after 15 s idle, and a request that reuses it just then fails with ReceiveFailure). As in engine 5.x,
+// isError means a transport failure only: an HTTP 404 or 500 is a finished request with that
+// responseCode. A URL without a scheme gets "http://".
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -39,6 +41,7 @@ namespace UnityEngine
                     var request = (HttpWebRequest)WebRequest.Create(url);
                     request.Method = method;
                     request.Proxy = null;
+                    request.KeepAlive = false;
                     request.Timeout = request.ReadWriteTimeout = 10000;
                     request.AllowAutoRedirect = redirects > 0;
                     if (redirects > 0) request.MaximumAutomaticRedirections = redirects;
